@@ -1,4 +1,5 @@
 using System.Diagnostics;
+using System.IO;
 using System.Threading;
 using DrawControl3dWrapper;
 using Xbim.Common;
@@ -20,6 +21,20 @@ namespace Tests
             while (value.isSetted && clock.ElapsedMilliseconds < 5000)
                 Thread.Sleep(10);
             Assert.False(value.isSetted);
+        }
+
+        [Fact]
+        public void LogAppendsTimedLines()
+        {
+            var file = Path.GetTempFileName();
+            var log = new Log(file);
+            log.log("first");
+            log.log("second");
+
+            var lines = File.ReadAllLines(log.GetFilename());
+            Assert.Equal(2, lines.Length);
+            Assert.EndsWith(" first", lines[0]);
+            Assert.EndsWith(" second", lines[1]);
         }
 
         private class Entity : IPersistEntity
