@@ -92,16 +92,16 @@ internal class ControlManager : IDisposable
         m_Log.log("dbcg scalefactor: "+Module1.scaledH +" ah:"+ Background.ActualHeight + " aw:"+Background.ActualWidth +" w:"+Background.Width + " h:"+Background.Height);
         if (Current != null)
         {
-            Current.Height = w;
-            Current.Width = h;
+            Current.Width = w;
+            Current.Height = h;
         }
         else {
             // With no open document, the start screen is resized only while it is the host's root
             // visual.
             if (HwndSource.RootVisual == Background)
             {
-                Background.Height = w;
-                Background.Width = h;
+                Background.Width = w;
+                Background.Height = h;
 
             }
         }
