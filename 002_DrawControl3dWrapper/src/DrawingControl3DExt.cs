@@ -369,7 +369,7 @@ namespace DrawControl3dWrapper
                     }
                     else if (tag is XbimMeshLayer<WpfMeshGeometry3D, WpfMaterial>)
                     {
-                        label = GetClickedEntity(rayMeshHit).EntityLabel;
+                        label = GetClickedEntity(rayMeshHit)?.EntityLabel ?? -1;
                     }
                 }
                 // A label of -1 means no entity could be resolved, and such hits are accepted even
