@@ -75,9 +75,8 @@ namespace DrawControl3dWrapper
                 _RemainedMenuClosed = false;
                 return;
             }
-            // This checks the Elapsed arguments, which are never null from the timer, not the
-            // stored sender and e fields that are passed to Action.
-            if (sender != null && e != null)
+            // Only a mouse-down stored in this window is replayed.
+            if (_RemainedMouseDown && this.sender != null && this.e != null)
             {
                 // Invoke blocks this timer thread until Action has run on the UI thread.
                 this.ui.Invoke(Action, this.sender, this.e);
