@@ -22,24 +22,31 @@ namespace DrawControl3dWrapper
 
         public static System.Windows.Media.Imaging.BitmapSource Convert(System.Drawing.Bitmap bitmap)
         {
-            // Pixels are read straight from locked memory. BitmapSource.Create copies the buffer,
-            // so unlocking afterwards leaves the result intact.
-            System.Drawing.Imaging.BitmapData bitmapData = bitmap.LockBits(new System.Drawing.Rectangle(0, 0, bitmap.Width, bitmap.Height), System.Drawing.Imaging.ImageLockMode.ReadOnly, bitmap.PixelFormat);
+            // Pixels are read straight from locked memory, locked as 32-bit ARGB whatever the
+            // bitmap's own format, which lies in memory as BGRA. BitmapSource.Create copies the
+            // buffer, so unlocking afterwards leaves the result intact.
+            System.Drawing.Imaging.BitmapData bitmapData = bitmap.LockBits(new System.Drawing.Rectangle(0, 0, bitmap.Width, bitmap.Height), System.Drawing.Imaging.ImageLockMode.ReadOnly, System.Drawing.Imaging.PixelFormat.Format32bppArgb);
 
-            // The buffer size is Stride times Height. For example, a stride of 900 over 300 rows
-            // gives 270000 bytes.
-            System.Windows.Media.Imaging.BitmapSource bitmapSource = System.Windows.Media.Imaging.BitmapSource.Create(
-            bitmapData.Width,
-            bitmapData.Height,
-            bitmap.HorizontalResolution,
-            bitmap.VerticalResolution,
-            System.Windows.Media.PixelFormats.Rgb24,
-            null,
-            bitmapData.Scan0,
-            bitmapData.Stride * bitmapData.Height,
-            bitmapData.Stride);
-
-            bitmap.UnlockBits(bitmapData);
+            System.Windows.Media.Imaging.BitmapSource bitmapSource;
+            try
+            {
+                // The buffer size is Stride times Height. For example, a stride of 1200 over 300 rows
+                // gives 360000 bytes.
+                bitmapSource = System.Windows.Media.Imaging.BitmapSource.Create(
+                bitmapData.Width,
+                bitmapData.Height,
+                bitmap.HorizontalResolution,
+                bitmap.VerticalResolution,
+                System.Windows.Media.PixelFormats.Bgra32,
+                null,
+                bitmapData.Scan0,
+                bitmapData.Stride * bitmapData.Height,
+                bitmapData.Stride);
+            }
+            finally
+            {
+                bitmap.UnlockBits(bitmapData);
+            }
 
             return bitmapSource;
         }
