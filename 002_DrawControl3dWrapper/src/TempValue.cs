@@ -13,8 +13,8 @@ namespace DrawControl3dWrapper
         public void Set()
         {
             _Value = true;
-            // If the timer is already running, Start does not restart the interval, so the flag
-            // may clear sooner than 200 ms after this call.
+            // Stopping first restarts the interval when the timer is already running.
+            _timer.Stop();
             _timer.Start();
         }
 
