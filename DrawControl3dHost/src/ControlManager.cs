@@ -19,8 +19,8 @@ using Microsoft.Extensions.Logging;
 internal class ControlManager : IDisposable
 {
     public unsafe static HWND__* Parent;
-    public System.Collections.Generic.List<nint> IdDoc;
-    public System.Collections.Generic.List<string> IfcFileDoc;
+    public List<nint> IdDoc;
+    public List<string> IfcFileDoc;
 
     public List<ControlWrapper> Controls;
     public ControlWrapper Current;
@@ -36,7 +36,7 @@ internal class ControlManager : IDisposable
         _CultureName = null;
     }
 
-    public int OpenFile(string s, nint id)
+    public int OpenFile(string path, nint id)
     {
         try
         { 
@@ -70,7 +70,7 @@ internal class ControlManager : IDisposable
             var doc = IdDoc.IndexOf(id);
             Current = Controls[doc];
             Current.Visibility = Visibility.Visible;
-            Current.LoadAnyModel(s, false);
+            Current.LoadAnyModel(path, false);
            
             // RootVisual is cleared before the new control is assigned, so the host always shows
             // the control just selected.
@@ -198,7 +198,7 @@ internal class ControlManager : IDisposable
             Current.HideAll();
     }
 
-    protected virtual void Dispose(bool A_0)
+    protected virtual void Dispose(bool disposing)
     {
        
     }
