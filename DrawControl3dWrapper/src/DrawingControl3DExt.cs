@@ -157,8 +157,8 @@ namespace DrawControl3dWrapper
             }
             else if (newVal is IIfcRelVoidsElement)
             {
-                var producdDef = (newVal as IIfcRelVoidsElement).RelatedOpeningElement.Representation;
-                var rep = producdDef.Representations.OfType<IIfcShapeRepresentation>().FirstOrDefault();
+                var productDef = (newVal as IIfcRelVoidsElement).RelatedOpeningElement.Representation;
+                var rep = productDef.Representations.OfType<IIfcShapeRepresentation>().FirstOrDefault();
                 if (rep != null)
                 {
                     wpfSelect = WpfMeshGeometry3D.GetGeometry(rep, ModelPositions, mat, WcsAdjusted);
@@ -190,8 +190,8 @@ namespace DrawControl3dWrapper
         /// </summary>
         public static WpfMeshGeometry3D GetGeometry(EntitySelection selection, XbimModelPositioningCollection positions, Material mat)
         {
-            var meshGeomtry = new WpfMeshGeometry3D(mat, mat);
-            meshGeomtry.BeginUpdate();
+            var meshGeometry = new WpfMeshGeometry3D(mat, mat);
+            meshGeometry.BeginUpdate();
             var grp = selection.GroupBy(i => i.Model);
             foreach (var item in grp)
             {
@@ -217,9 +217,9 @@ namespace DrawControl3dWrapper
                                 {
                                     // The instance transform is applied first and then the model
                                     // placement.
-                                    var localTransform = (XbimMatrix3D?)shapeInstance.Transformation * trans;
+                                    var localTransform = shapeInstance.Transformation * trans;
 
-                                    meshGeomtry.Add(shapeGeom.ShapeData, shapeInstance.IfcTypeId, shapeInstance.IfcProductLabel,
+                                    meshGeometry.Add(shapeGeom.ShapeData, shapeInstance.IfcTypeId, shapeInstance.IfcProductLabel,
                                         shapeInstance.InstanceLabel, localTransform , (short)m.UserDefinedId);
                                 }
                             }
@@ -227,8 +227,8 @@ namespace DrawControl3dWrapper
                     }
                 }
             }
-            meshGeomtry.EndUpdate();
-            return meshGeomtry;
+            meshGeometry.EndUpdate();
+            return meshGeometry;
         }
             /// <summary>
             /// Like GetRepresentationGeometry, but for a single shape that was tessellated
